@@ -62,6 +62,10 @@ public class Mesages : NetworkBehaviour
 			{
 				ZAngle = 90 - ZAngle;
 			}
+			else
+			{
+				ZAngle = 90 + ZAngle;
+			}
 			Quaternion rot = Quaternion.identity;
 			rot.eulerAngles = new Vector3(0, 0, ZAngle);
 			// The server rotates its own copy and relays the rotation to every client.

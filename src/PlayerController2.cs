@@ -16,6 +16,7 @@ public partial class PlayerController2 : NetworkBehaviour
     public Transform arrowSpawn;
     public int PlayerId;
     public bool PlayerGotKey;
+    public Vector3 respawnPosition;
 
     [SerializeField] private Animator spearAnimator;
 

@@ -9,5 +9,6 @@ public class SpawersManager : MonoBehaviour
 
     public void EnableKeySpawner()
     {
+        keyspawnerInstance.enabled = true;
     }
 }

@@ -39,6 +39,7 @@ public class UIManager : MonoBehaviour
 
     public void Fade(Graphic affectedGraphic, float targetOpacity, float Duration)
     {
+        StartCoroutine(fade(affectedGraphic, targetOpacity, Duration));
     }
 
     public void FadeIn(Graphic affectedGraphic, float duration)

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ServerHUD : MonoBehaviour
+{
+    public CustomServerNetworkManager manager;
+
+    public void StartServerCustom()
+    {
+        manager.StartServer();
+    }
+}
