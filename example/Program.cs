@@ -24,6 +24,7 @@ Console.WriteLine($"local hero {local.character.HeroType.GetType().Name}: life {
 
 Console.WriteLine("== 2. Start, moves");
 Console.WriteLine($"GameStart {scene.Game.GameStart}, warning {scene.Game.GameStartWarnTime:F2} s");
+// The remote clients send CmdSetPlayerPos, as the local player does each physics step.
 foreach (PlayerController2 p in remotes)
 {
     Scenes.Command(p, "CmdSetPlayerPos");

@@ -50,7 +50,7 @@ namespace UnityEngine
                 float near = 0f, far = distance;
                 if (Slab(origin.x, direction.x, lo.x, hi.x, ref near, ref far) && Slab(origin.y, direction.y, lo.y, hi.y, ref near, ref far) && hits < results.Length)
                 {
-                    results[hits++] = new RaycastHit2D { collider = box };
+                    results[hits++] = new RaycastHit2D();
                 }
             }
             return hits;
@@ -71,7 +71,6 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        public Collider2D collider;
     }
 
     public class Collision2D
