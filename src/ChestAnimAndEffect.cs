@@ -95,6 +95,9 @@ public class ChestAnimAndEffect : NetworkBehaviour
                             }
                         }
                     }
+
+                    // The key is delivered, so the carrier's flag is cleared and a new entry adds nothing.
+                    tmpPlayerController.PlayerGotKey = false;
                 }
             }
         }

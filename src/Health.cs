@@ -95,7 +95,11 @@ public class Health : NetworkBehaviour
         // green. If maxHealth is 0, the ratio is not a number.
         lifeBar.color = Color.Lerp(Color.red, Color.green, currentHealth / maxHealth);
         lifeBar.fillAmount = currentHealth / maxHealth;
-        CmdChangeBar(currentHealth);
+        // Only the owner may send a command for this object.
+        if (isLocalPlayer)
+        {
+            CmdChangeBar(currentHealth);
+        }
     }
 
     [Command]

@@ -107,8 +107,8 @@ public class Mesages : NetworkBehaviour
 	[Command]
 	void CmdPlayerShoot(Vector3 worldMousePos)
 	{
-		// A plain Instantiate, not NetworkServer.Spawn: each client builds its own arrow from
-		// RpcPlayerShoot.
+		// A plain Instantiate, not NetworkServer.Spawn: each client other than the host builds its
+		// own arrow from RpcPlayerShoot.
 		GameObject arrow = Instantiate(arrowPrefab, arrowSpawn.position, arrowSpawn.rotation);
 
 		Vector2 direction = worldMousePos - arrowSpawn.transform.position;
@@ -128,6 +128,11 @@ public class Mesages : NetworkBehaviour
 	[ClientRpc]
 	void RpcPlayerShoot(Vector2 direction, Quaternion quat)
 	{
+		// The host already has the arrow that CmdPlayerShoot built.
+		if (isServer)
+		{
+			return;
+		}
 		GameObject arrow = Instantiate(arrowPrefab, arrowSpawn.position, quat);
 		arrow.GetComponent<Rigidbody2D>().velocity = direction * 2f*25;
 		Destroy(arrow, 100);
@@ -136,7 +141,7 @@ public class Mesages : NetworkBehaviour
 	[Command]
 	void CmdChangeColor()
 	{
-		ChangeColor();
+		RpcChangeColor();
 	}
 
 	[ClientRpc]

@@ -438,14 +438,18 @@ public partial class PlayerController2 : NetworkBehaviour
     #endregion
 
     /// <summary>
-    /// The force is applied locally at once and again on the server through CmdJump. Clearing
-    /// grounded allows only one jump until the ray hits ground again.
+    /// The force is applied locally at once, and a client sends it on to the server through CmdJump.
+    /// A host is the server, so it sends nothing. Clearing grounded allows only one jump until the
+    /// ray hits ground again.
     /// </summary>
     private void Jump()
     {
         if (grounded == true)
         {
-            CmdJump();
+            if (!isServer)
+            {
+                CmdJump();
+            }
             playerAnimator.SetTrigger("Jump");
             rb.AddForce(Vector2.up * mJumpPower * character.HeroType.Jump);
             grounded = false;
@@ -464,7 +468,11 @@ public partial class PlayerController2 : NetworkBehaviour
         }
 
         sign = Mathf.Sign(sign);
-        CmdHorizontalMove(sign);
+        // A host moves its own transform below, so only a client sends the move to the server.
+        if (!isServer)
+        {
+            CmdHorizontalMove(sign);
+        }
         transform.Translate(Vector2.right * sign * Time.deltaTime * character.HeroType.Speed);
     }
 
@@ -495,12 +503,15 @@ public partial class PlayerController2 : NetworkBehaviour
 
     void OnTriggerEnter2D(Collider2D collision)
     {
-        // Only the local player applies spear hits, and only spears from the other team count. The
-        // damage is then sent on to the server.
+        // Only the local player applies spear hits, and only spears from the other team count. On a
+        // host TakeDamage applies it; a client sends the damage on to the server.
         if (isLocalPlayer && collision.tag == "Spear" && collision.gameObject.GetComponent<SpearManager>().GetTeam() != playerInfoInstance.GetTeam())
         {
             healthInstance.TakeDamage(1000);
-            CmdTakeDamages(1000);
+            if (!isServer)
+            {
+                CmdTakeDamages(1000);
+            }
         }
 
         // The key pickup is decided only on the server.

@@ -79,7 +79,7 @@ public class GameTests
         Input.SetAxis("Horizontal", 1f);
         Engine.Step(10);
         Assert.Equal(0.2f, scene.Game.GetTime(), 3);
-        Assert.Equal(new[] { -8f + 0.24f, 8f, -6f, 6f }, remotes.Prepend(local).Select(p => (float)System.Math.Round(p.transform.position.x, 3)));
+        Assert.Equal(new[] { -8f + 0.12f, 8f, -6f, 6f }, remotes.Prepend(local).Select(p => (float)System.Math.Round(p.transform.position.x, 3)));
         WaitForTheWarning();
         Engine.Step(10);
         Assert.True(local.transform.position.x > -7f);
@@ -108,15 +108,18 @@ public class GameTests
         Input.SetAxis("Horizontal", 1f);
         Engine.Step(25);
         Input.SetAxis("Horizontal", 0f);
-        // The host moves both on the server and locally: two Speed steps a frame.
-        Assert.Equal(-8f + 25 * 2 * 0.02f * new ElveHero().Speed, local.transform.position.x, 3);
+        // The host moves its own transform once a frame, not again through the command.
+        Assert.Equal(-8f + 25 * 0.02f * new ElveHero().Speed, local.transform.position.x, 3);
 
         Rigidbody2D rb = local.GetComponent<Rigidbody2D>();
         Input.SetKey(KeyCode.Space, true);
         Engine.Step();
         Input.SetKey(KeyCode.Space, false);
+        Engine.Step();
+        // One jump force for one 0.02 s step, less gravity: the host does not add it twice.
+        Assert.Equal((450f * new ElveHero().Jump - 9.81f) * 0.02f, rb.velocity.y, 3);
         Scenes.Until(() => rb.gravityScale == 2f);
-        Assert.True(local.transform.position.y > 2f);
+        Assert.True(local.transform.position.y > 1f);
         Scenes.Until(() => local.grounded && rb.velocity.y == 0f);
         Engine.Step();
         Assert.Equal(0f, local.transform.position.y, 3);
@@ -149,7 +152,7 @@ public class GameTests
         Assert.Equal(0f, local.transform.position.x);
         Input.SetAxis("Horizontal", 0.06f);
         Engine.Step();
-        Assert.Equal(2 * 0.02f * new ElveHero().Speed, local.transform.position.x, 3);
+        Assert.Equal(0.02f * new ElveHero().Speed, local.transform.position.x, 3);
         Rigidbody2D rb = local.GetComponent<Rigidbody2D>();
         Scenes.Command(local, "CmdChangeGravityScale", 5f);
         Assert.Equal(2f, rb.gravityScale);
@@ -170,6 +173,11 @@ public class GameTests
         Walk(-1f, () => local.transform.position.x < -2f);
         Assert.Equal(1, scene.Game.RedTeam.KeyInChest);
         Assert.True(scene.RedChest.ChestAnimator.GetBool("1Key"));
+        Assert.False(local.PlayerGotKey);
+        // Leaving the chest and coming back adds no second key.
+        Walk(1f, () => local.transform.position.x > -1f);
+        Walk(-1f, () => local.transform.position.x < -2f);
+        Assert.Equal(1, scene.Game.RedTeam.KeyInChest);
     }
 
     [Fact]
@@ -185,7 +193,13 @@ public class GameTests
         Assert.True(local.PlayerGotKey);
         remotes[1].transform.position = new Vector3(-12f, 0f, 0f);
         remotes[0].transform.position = at + new Vector3(1.2f, 0f, 0f);
+        System.IO.TextWriter output = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
         Engine.Step();
+        System.Console.SetOut(output);
+        // The host dies once from one hit, not again through the command.
+        Assert.Single(log.ToString().Split('\n'), line => line.Trim() == "Dead!");
         Assert.False(local.PlayerGotKey);
         Assert.Equal(-8f, local.respawnPosition.x);
         Assert.Equal(local.respawnPosition.x, local.transform.position.x);
@@ -241,12 +255,11 @@ public class GameTests
             Vector3 aim = cube.arrowSpawn.rotation * Vector3.right;
             Assert.Equal((mouse.x / 3f, mouse.y / 3f), ((float)System.Math.Round(aim.x, 3), (float)System.Math.Round(aim.y, 3)));
         }
-        GameObject[] arrows = Shoot(test);
-        // The host builds an arrow in the command and another in the client RPC.
-        Assert.Equal(2, arrows.Length);
-        Assert.All(arrows, a => Assert.Equal(test.Target.transform, a.transform.parent));
-        Assert.True((arrows[0].transform.rotation * Vector3.right).y > 0.2f);
-        Assert.Equal(200f - 2 * 80f, test.Target.currentHealth);
+        // The host keeps the command's arrow and builds none in the client RPC.
+        GameObject arrow = Assert.Single(Shoot(test));
+        Assert.Equal(test.Target.transform, arrow.transform.parent);
+        Assert.True((arrow.transform.rotation * Vector3.right).y > 0.2f);
+        Assert.Equal(200f - 80f, test.Target.currentHealth);
         cube.ButtonRPC();
         Assert.Equal(Color.green, cube.cubeMat.material.color);
         cube.ButtonRPC();
@@ -257,7 +270,7 @@ public class GameTests
     public void AnArrowIntoAHealthAtZeroTakesNothing()
     {
         MesagesScene test = new MesagesScene(0f);
-        Assert.Equal(2, Shoot(test).Length);
+        Assert.Single(Shoot(test));
         Assert.Equal(0f, test.Target.currentHealth);
     }
 }
