@@ -52,9 +52,9 @@ public class Mesages : NetworkBehaviour
 			Vector2 mousePos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
 			Vector2 playerPos = Camera.main.WorldToViewportPoint(transform.position);
 			// Player's offset from the viewport centre, where (0.5, 0.5) is the centre.
-			Vector2 frompointToMouse = new Vector2(playerPos.x - 0.5f, playerPos.y - 0.5f);
+			Vector2 fromCenterToPlayer = new Vector2(playerPos.x - 0.5f, playerPos.y - 0.5f);
 			// Vector from the player to the mouse in viewport units.
-			Vector2 fromPlayerToMouse = new Vector2(mousePos.x - 0.5f, mousePos.y - 0.5f) - frompointToMouse;
+			Vector2 fromPlayerToMouse = new Vector2(mousePos.x - 0.5f, mousePos.y - 0.5f) - fromCenterToPlayer;
 			// Vector2.Angle is unsigned, from 0 to 180 degrees, and measured from straight up.
 			float ZAngle = Vector2.Angle(Vector2.up, fromPlayerToMouse);
 

@@ -104,9 +104,9 @@ public partial class PlayerController2 : NetworkBehaviour
         if (isServer)
         {
             GameObject[] PlayersContainer = GameObject.FindGameObjectsWithTag("Player");
-            foreach (GameObject sendId in PlayersContainer)
+            foreach (GameObject playerObject in PlayersContainer)
             {
-                PlayerInfos playerInforInstance = sendId.GetComponent<PlayerInfos>();
+                PlayerInfos playerInforInstance = playerObject.GetComponent<PlayerInfos>();
                 RpcGetMyId(playerInforInstance.id, playerInforInstance.NetworkId, playerInforInstance.Team);
             }
         }
@@ -322,9 +322,9 @@ public partial class PlayerController2 : NetworkBehaviour
     void CmdSendAllID()
     {
         GameObject[] PlayersContainer = GameObject.FindGameObjectsWithTag("Player");
-        foreach (GameObject sendId in PlayersContainer)
+        foreach (GameObject playerObject in PlayersContainer)
         {
-            PlayerInfos playerInforInstance = sendId.GetComponent<PlayerInfos>();
+            PlayerInfos playerInforInstance = playerObject.GetComponent<PlayerInfos>();
             RpcGetMyId(playerInforInstance.id, playerInforInstance.NetworkId, playerInforInstance.Team);
         }
     }
@@ -338,10 +338,10 @@ public partial class PlayerController2 : NetworkBehaviour
     }
 
     [Command]
-    void CmdLookRight(float param)
+    void CmdLookRight(float xDifference)
     {
-        transform.localScale = new Vector3(Mathf.Sign(param), transform.localScale.y, transform.localScale.z);
-        RpcLookRight(param);
+        transform.localScale = new Vector3(Mathf.Sign(xDifference), transform.localScale.y, transform.localScale.z);
+        RpcLookRight(xDifference);
     }
 
     [Command]
@@ -407,9 +407,9 @@ public partial class PlayerController2 : NetworkBehaviour
     }
 
     [ClientRpc]
-    void RpcLookRight(float param)
+    void RpcLookRight(float xDifference)
     {
-        transform.localScale = new Vector3(Mathf.Sign(param), transform.localScale.y, transform.localScale.z);
+        transform.localScale = new Vector3(Mathf.Sign(xDifference), transform.localScale.y, transform.localScale.z);
     }
 
     [ClientRpc]
