@@ -22,7 +22,7 @@ public class Arrow : MonoBehaviour {
         }
         Vector2 v = rb.velocity;
 		// Points the arrow along its flight path. Velocity (1,1) gives 45 degrees.
-		float angle = Mathf.Atan2 (v.y, v.x) * 180 / Mathf.PI;
+		float angle = Mathf.Atan2 (v.y, v.x) * Mathf.Rad2Deg;
 		transform.rotation = Quaternion.AngleAxis (angle, Vector3.forward);
 
 	}

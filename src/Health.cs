@@ -125,14 +125,11 @@ public class Health : NetworkBehaviour
         // respawnPosition.
         if (isLocalPlayer)
         {
-            Vector3 spawnPoint = Vector3.zero;
             //And if is a lcoal player
             PlayerController2 pc2 = GetComponent<PlayerController2>();
             pc2.PlayerGotKey = false;
-            
-            spawnPoint = GetComponent<PlayerController2>().respawnPosition;
 
-            transform.position = spawnPoint;
+            transform.position = pc2.respawnPosition;
         }
     }
 }

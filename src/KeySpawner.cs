@@ -59,6 +59,6 @@ public class KeySpawner : NetworkBehaviour {
     [ClientRpc]
     void RpcSpawnKey()
     {
-        GameObject keyObject = Instantiate(keyPrefab, this.transform);
+        Instantiate(keyPrefab, this.transform);
     }
 }

@@ -47,7 +47,7 @@ public class Mesages : NetworkBehaviour
 		{
 			float horizontalInput = Input.GetAxis("Horizontal");
 			//some movement code here
-			transform.Translate(Vector2.right * horizontalInput * 10 * Time.deltaTime * 1);
+			transform.Translate(Vector2.right * horizontalInput * 10 * Time.deltaTime);
 			//Get the Screen positions of the object
 			Vector2 mousePos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
 			Vector2 playerPos = Camera.main.WorldToViewportPoint(transform.position);
